@@ -49,8 +49,6 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) => a is null || a.ended ? b is null || b.ended : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => o != null;
-        public override bool Equals(object other) => other is Object o && this == o;
-        public override int GetHashCode() => base.GetHashCode();
     }
 
     public class GameObject : Object
