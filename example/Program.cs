@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public const string usage = "commands: menu: play, help, return, ack, return2, quit; game: wait S, axis H V, space, resume, restart, home, ranks, land C, hit DX DY, press, release, touch";
+    const string usage = "commands: menu: play, help, return, ack, return2, quit; game: wait S, axis H V, space, resume, restart, home, ranks, land C, hit DX DY, press, release, touch";
     static readonly Color white = new Color32(255, 255, 255, 255);
     static readonly (Color color, string name)[] colours = { (Color.red, "red"), (new Color32(0, 255, 0, 255), "green"), (new Color32(0, 0, 255, 255), "blue"),
                                                              (new Color32(128, 128, 128, 255), "grey"), (Color.yellow, "yellow"), (Color.black, "black"), (white, "white") };
