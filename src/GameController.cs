@@ -71,13 +71,14 @@ public class GameController : MonoBehaviour
     void Awake() // may be a little earlier than each item's Start function, initialize collections and self
     {
         instance = this;
-        allItems = new Item[5,5];
+        allItems = new Item[5,6];
         this.itemList = new List<Item>();
     }
 
     
     void Start() // this script will be executed once after all other scripts' Awake function
     {
+        Time.timeScale = 1;                                     // the scale is global, and a game over or pause leaves it 0
     }
 
     void Update()
@@ -190,7 +191,7 @@ public class GameController : MonoBehaviour
                     // A vertical run of three takes three items from one column.
                     rowCount[x] -= 3;                           // update item row of the current column
                     // Rows are indexed from the bottom, so items above row y + 2 move down.
-                    UpdateItemRow(x, y + 2);                    // check all other items needed to be down
+                    UpdateItemRow(x, y + 2, 3);                 // check all other items needed to be down
 
                     score += 10;    // add score
                     return true;
@@ -246,10 +247,10 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Lowers itemRow by one for every item in the column above rowNum and writes its rank into the
-    /// new cell. The vacated top cell of ranks and every allItems slot keep their old contents.
+    /// Lowers every item in the column above rowNum by drop rows: its rank and its allItems slot move
+    /// to the new cell, and the cell it left is emptied in both.
     /// </summary>
-    public void UpdateItemRow(int columnNum, int rowNum)    // check all other items needed to be down
+    public void UpdateItemRow(int columnNum, int rowNum, int drop = 1)    // check all other items needed to be down
     {
         for(int i = allItems.GetLowerBound(0); i <= allItems.GetUpperBound(0); i++)     // row before loop
         {
@@ -260,8 +261,11 @@ public class GameController : MonoBehaviour
                 {
                     if (tempItem.itemColumn == columnNum && tempItem.itemRow > rowNum)  // same column, and row should define after deletion
                     {
-                        tempItem.itemRow--;                                             // define the row
+                        ranks[tempItem.itemColumn, tempItem.itemRow] = 0;               // empty the cell it left
+                        allItems[tempItem.itemColumn, tempItem.itemRow] = null;
+                        tempItem.itemRow -= drop;                                       // define the row
                         ranks[tempItem.itemColumn, tempItem.itemRow] = tempItem.rank;   // update data structure
+                        allItems[tempItem.itemColumn, tempItem.itemRow] = tempItem;
                     }
                 }
             }
@@ -352,8 +356,7 @@ public class GameController : MonoBehaviour
 
     public void RestartBtn()    // press restart button
     {
-        // Build index 1 is expected to be the game scene and 0 the menu. Time.timeScale is not
-        // reset when a scene loads, so it stays 0 after a game over.
+        // Build index 1 is expected to be the game scene and 0 the menu.
         SceneManager.LoadScene(1);                          // load the game scene
     }
 
