@@ -188,6 +188,9 @@ public class GameController : MonoBehaviour
                     ranks[x, y] = 0;                            // update data structure
                     ranks[x, y + 1] = 0;                        // update data structure
                     ranks[x, y + 2] = 0;                        // update data structure
+                    allItems[x, y] = null;                      // the destroyed items leave the grid now, not at the frame's end
+                    allItems[x, y + 1] = null;
+                    allItems[x, y + 2] = null;
                     // A vertical run of three takes three items from one column.
                     rowCount[x] -= 3;                           // update item row of the current column
                     // Rows are indexed from the bottom, so items above row y + 2 move down.

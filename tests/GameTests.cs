@@ -90,7 +90,7 @@ public class GameTests
         // The third red, landed once it has fallen below its cell, comes back up after the green above it has arrived.
         Assert.Contains("score 0 ", Run("wait 10.5", "land 0", "land 4", "land 3", "land 0"));
         Assert.Contains("score 30  IPG 2  red 1  green 1", Run("wait 4"));
-        Assert.Contains("\n44400\r\n", Run("ranks"));   // three greys stay
+        Assert.EndsWith("\n00000\r\n00000\r\n00000\r\n44400\r\n23000\r\n", Run("ranks"));   // column 0 empty, three greys stay
     }
 
     [Fact]
