@@ -34,15 +34,15 @@ public class FighterController : MonoBehaviour
         // times the fixed interval.
         position += currentInput * speed * Time.deltaTime;
 
-        Vector2 vector = new Vector2(0, 0);
+        Vector2 center = new Vector2(0, 0);
 
         // The box is centred on the origin, not on the ship, so it is rebuilt each step and any
         // xMin..yMax set in the Inspector are overwritten: x stays in -103..103, y in -47..47.
-        xMin = vector.x - 103f;
-        xMax = vector.x + 103f;
+        xMin = center.x - 103f;
+        xMax = center.x + 103f;
 
-        yMin = vector.y - 47f;
-        yMax = vector.y + 47f;
+        yMin = center.y - 47f;
+        yMax = center.y + 47f;
 
         rigidbody2d.MovePosition(new Vector2(Mathf.Clamp(position.x, xMin, xMax), Mathf.Clamp(position.y, yMin, yMax)));
     }
