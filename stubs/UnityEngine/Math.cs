@@ -35,7 +35,7 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;   // nearly equal
+        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;   // nearly equal
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         float sqrMagnitude => x * x + y * y + z * z;
@@ -53,7 +53,7 @@ namespace UnityEngine
     {
         public float r, g, b, a;
 
-        public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
+        public static Color yellow => new Color(1, 235 / 255f, 4 / 255f, 1);
         public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
 
